@@ -24,6 +24,7 @@ namespace contacts
         
         public void doUpdate(string filter, FilterKind filterKind, object state)
         {
+            SearchContacts(filter, filterKind, state);
         }
 
         /// <summary>
