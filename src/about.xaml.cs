@@ -1,0 +1,12 @@
+using Microsoft.Phone.Controls;
+
+namespace contacts
+{
+    public partial class about : PhoneApplicationPage
+    {
+        public about()
+        {
+            InitializeComponent();
+        }
+    }
+}
