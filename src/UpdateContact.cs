@@ -34,11 +34,9 @@ namespace contacts
         public int isFirstRun()
         {
             int isfirst = 2;
-            var _edges = from config in contactDB.configs
-                         select config;
-            foreach (var edge in _edges)
+            foreach (var config in contactDB.configs)
             {
-                if (edge.isFirstRun == 0)
+                if (config.isFirstRun == 0)
                     isfirst = 0;
             }
             return isfirst;
@@ -49,15 +47,13 @@ namespace contacts
         /// completes the table is empty and the dialer matches nothing.
         /// </summary>
         public void SearchContacts(string filter, FilterKind filterKind, object state) {
-            var _ss = from contact in contactDB.contacts
-                      select contact;
-            contactDB.contacts.DeleteAllOnSubmit(_ss);
+            contactDB.contacts.DeleteAllOnSubmit(contactDB.contacts);
             contactDB.SubmitChanges();
 
             
-            Contacts commands = new Contacts();
-            commands.SearchCompleted += new EventHandler<ContactsSearchEventArgs>(Contacts_SearchCompleted);
-            commands.SearchAsync(filter, filterKind, state);
+            Contacts addressBook = new Contacts();
+            addressBook.SearchCompleted += new EventHandler<ContactsSearchEventArgs>(Contacts_SearchCompleted);
+            addressBook.SearchAsync(filter, filterKind, state);
         }
 
         /// <summary>
@@ -75,24 +71,20 @@ namespace contacts
                     // typed without them, e.g. "+86 (10) 1234-5678" becomes "1012345678". Every
                     // "+86" in the string is removed, not only a leading one.
                     num = contactPhoneNumber.PhoneNumber.Replace("-", "").Replace("(", "").Replace(")", "").Replace(" ", "").Replace("+86", "");
-                    ContactTable conn = new ContactTable();
-                    conn.ContactName = c.DisplayName;
-                    conn.ContactPhonenum = num;
+                    ContactTable row = new ContactTable();
+                    row.ContactName = c.DisplayName;
+                    row.ContactPhonenum = num;
                     // Initials go through WordToNum, so "ZHANG SAN" initials "ZS" become "97".
-                    conn.ContactPrikey = WordToNum(Pinyin.GetInitials(c.DisplayName));
+                    row.ContactPrikey = WordToNum(Pinyin.GetInitials(c.DisplayName));
                     // Full pinyin is converted the same way; the spaces between syllables map to
                     // no digit, so "ZHANG SAN" becomes "94264726".
-                    conn.ContactQuanpin = WordToNum(Pinyin.GetPinyin(c.DisplayName));                  
-                    ContactTable _edge = conn;
-                    contactDB.contacts.InsertOnSubmit(_edge);
+                    row.ContactQuanpin = WordToNum(Pinyin.GetPinyin(c.DisplayName));                  
+                    contactDB.contacts.InsertOnSubmit(row);
                 }
                    
             }
             // All inserts are committed in a single submit after the loop.
             contactDB.SubmitChanges();
-            
-
-            return;
         }
 
         /// <summary>
@@ -104,23 +96,23 @@ namespace contacts
         {
             String returns = null;
 
-            foreach (char ss in word)
+            foreach (char ch in word)
             {
-                if (ss.ToString() == "A" || ss.ToString() == "B" || ss.ToString() == "C")
+                if (ch.ToString() == "A" || ch.ToString() == "B" || ch.ToString() == "C")
                     returns += 2;
-                else if (ss.ToString() == "D" || ss.ToString() == "E" || ss.ToString() == "F")
+                else if (ch.ToString() == "D" || ch.ToString() == "E" || ch.ToString() == "F")
                     returns += 3;
-                else if (ss.ToString() == "G" || ss.ToString() == "H" || ss.ToString() == "I")
+                else if (ch.ToString() == "G" || ch.ToString() == "H" || ch.ToString() == "I")
                     returns += 4;
-                else if (ss.ToString() == "J" || ss.ToString() == "K" || ss.ToString() == "L")
+                else if (ch.ToString() == "J" || ch.ToString() == "K" || ch.ToString() == "L")
                     returns += 5;
-                else if (ss.ToString() == "M" || ss.ToString() == "N" || ss.ToString() == "O")
+                else if (ch.ToString() == "M" || ch.ToString() == "N" || ch.ToString() == "O")
                     returns += 6;
-                else if (ss.ToString() == "P" || ss.ToString() == "Q" || ss.ToString() == "R" || ss.ToString() == "S")
+                else if (ch.ToString() == "P" || ch.ToString() == "Q" || ch.ToString() == "R" || ch.ToString() == "S")
                     returns += 7;
-                else if (ss.ToString() == "T" || ss.ToString() == "U" || ss.ToString() == "V")
+                else if (ch.ToString() == "T" || ch.ToString() == "U" || ch.ToString() == "V")
                     returns += 8;
-                else if (ss.ToString() == "W" || ss.ToString() == "X" || ss.ToString() == "Y" || ss.ToString() == "Z")
+                else if (ch.ToString() == "W" || ch.ToString() == "X" || ch.ToString() == "Y" || ch.ToString() == "Z")
                     returns += 9;
             }
             
