@@ -89,8 +89,7 @@ namespace contacts
         {
 
 
-           String Uri = "//about.xaml";
-            this.NavigationService.Navigate(new Uri(Uri, UriKind.Relative));
+            this.NavigationService.Navigate(new Uri("//about.xaml", UriKind.Relative));
         }
 
         private void ApplicationBarIconButton_Click(object sender, EventArgs e)
@@ -106,10 +105,9 @@ namespace contacts
 
         private void ApplicationBarMenuItem_Click_1(object sender, EventArgs e)
         {
-            UpdateContact _update = new UpdateContact();
             // Passes an empty filter with FilterKind.None so the search returns the whole address
             // book; the import then runs asynchronously.
-            _update.SearchContacts("", FilterKind.None, "Contacts");
+            new UpdateContact().SearchContacts("", FilterKind.None, "Contacts");
         }
 
         private void addContact(object sender, EventArgs e)
@@ -163,9 +161,9 @@ namespace contacts
             {
                 // Every child must be an Image whose Tag holds the number; with several children
                 // the last Tag wins.
-                Image tb = (Image)child;
+                Image image = (Image)child;
 
-                    num = tb.Tag.ToString();
+                    num = image.Tag.ToString();
             }
             
             SmsComposeTask smsTask = new SmsComposeTask(); smsTask.To = num;
@@ -190,8 +188,7 @@ namespace contacts
 
         private void ApplicationBarMenuItem_Click_2(object sender, EventArgs e)
         {
-            String Uri = "//setting.xaml";
-            this.NavigationService.Navigate(new Uri(Uri, UriKind.Relative));
+            this.NavigationService.Navigate(new Uri("//setting.xaml", UriKind.Relative));
         }
 
         #region chat
@@ -207,17 +204,17 @@ namespace contacts
                     MessageBox.Show("您还没有设置IP号码，请转到设置页面当中进行设置");
                 else
                 {
-                    XElement _configs;
+                    XElement config;
                     using (IsolatedStorageFileStream isoFileStreamReader = new IsolatedStorageFileStream("config.xml", FileMode.Open, _isoStore))
                     {
                         using (StreamReader reader = new StreamReader(isoFileStreamReader))
                         {
-                            _configs = XElement.Parse(reader.ReadToEnd());
-                            if (_configs.Name.LocalName != null)
+                            config = XElement.Parse(reader.ReadToEnd());
+                            if (config.Name.LocalName != null)
                             {
                                 // If the root element has no IPnumber attribute, _ipnum is null
                                 // and reading Value throws.
-                                XAttribute _ipnum = _configs.Attribute("IPnumber");
+                                XAttribute _ipnum = config.Attribute("IPnumber");
                                 StackPanel sp = (StackPanel)sender;
                                 if(_ipnum.Value == "")
                                     MessageBox.Show("您还没有设置IP号码，请转到设置页面当中进行设置");
@@ -227,9 +224,9 @@ namespace contacts
                                     string num = _ipnum.Value + " ";
                                     foreach (var child in sp.Children)
                                     {
-                                        Image tb = (Image)child;
+                                        Image image = (Image)child;
 
-                                        num += tb.Tag.ToString();
+                                        num += image.Tag.ToString();
                                     }
 
 
