@@ -43,9 +43,9 @@ namespace contacts
             return builder.ToString().Trim().ToUpper();
         }
 
-        public static string GetChineseText(string Pinyin)
+        public static string GetChineseText(string pinyin)
         {
-            string py = Pinyin.Trim().ToLower();
+            string py = pinyin.Trim().ToLower();
             foreach (string code in PyCode.codes)
             {
                 // Entries start with the syllable followed by a space or colon, so "an" does not
